@@ -1,0 +1,15 @@
+using UnityEngine;
+using ObreRen;
+
+public class Setting : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+    }
+
+	public void ClickClose()
+	{
+		Messenger.Broadcast ("Msg_ResetAlert");
+
+		Destroy (this.gameObject);
+	}
+}
