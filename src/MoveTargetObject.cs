@@ -22,7 +22,7 @@ public class MoveTargetObject : MonoBehaviour
 
         if(other.name.StartsWith(triggerName))
         {
-            ObreRen.Messenger<bool, GameObject, GameObject>.Broadcast(messengerName, false, other.gameObject, this.gameObject);
+            QMCommon.Messenger<bool, GameObject, GameObject>.Broadcast(messengerName, false, other.gameObject, this.gameObject);
         }
     }
 
@@ -35,7 +35,7 @@ public class MoveTargetObject : MonoBehaviour
 
         if (other.name.StartsWith(triggerName))
         {
-            ObreRen.Messenger<bool, GameObject, GameObject>.Broadcast(messengerName, true, other.gameObject, this.gameObject);
+            QMCommon.Messenger<bool, GameObject, GameObject>.Broadcast(messengerName, true, other.gameObject, this.gameObject);
         }
     }
 }

@@ -67,19 +67,19 @@ public class MoveTargetTouch : MonoBehaviour
         {
             MessengerName = "CollisionTarget";
         }
-        ObreRen.Messenger<bool, GameObject, GameObject>.AddListener(MessengerName, CollisionTarget);
+        QMCommon.Messenger<bool, GameObject, GameObject>.AddListener(MessengerName, CollisionTarget);
     }
 
     public void ModifyMessengerName(string name)
     {
-        ObreRen.Messenger<bool, GameObject, GameObject>.RemoveListener(MessengerName, CollisionTarget);
+        QMCommon.Messenger<bool, GameObject, GameObject>.RemoveListener(MessengerName, CollisionTarget);
         MessengerName = name;
-        ObreRen.Messenger<bool, GameObject, GameObject>.AddListener(MessengerName, CollisionTarget);
+        QMCommon.Messenger<bool, GameObject, GameObject>.AddListener(MessengerName, CollisionTarget);
     }
 
     private void OnDestroy()
     {
-        ObreRen.Messenger<bool, GameObject, GameObject>.RemoveListener(MessengerName, CollisionTarget);
+        QMCommon.Messenger<bool, GameObject, GameObject>.RemoveListener(MessengerName, CollisionTarget);
     }
 
     public void Update()

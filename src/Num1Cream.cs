@@ -23,7 +23,7 @@ public class Num1Cream : MonoBehaviour {
 			if (itemStatus == 1) {
 				return;
 			}
-			ObreRen.Messenger<GameObject>.Broadcast("ItemTrigger", gameObject);
+			QMCommon.Messenger<GameObject>.Broadcast("ItemTrigger", gameObject);
 			itemStatus = 1;
 			iTweenUtil.ScaleTo(gameObject, gameObject, new Vector3(1f, 1f, 1f), 0.5f, 0f, "ScaleNormal", iTween.EaseType.linear, iTween.LoopType.none);
 		}

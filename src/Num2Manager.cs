@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using DragonBones;
 using System.Collections.Generic;
 using System.Collections;

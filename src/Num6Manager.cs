@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Fairyland;
 using QMCommon;
-using QMDataCenter;
 using UnityEngine;
 
 public class Num6Manager : BaseNumManager

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ObreRen;
+using QMCommon;
 using System;
 using DragonBones;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ObreRen;
+using QMCommon;
 
 public class Setting : MonoBehaviour {
 	// Use this for initialization
