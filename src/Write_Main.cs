@@ -439,6 +439,7 @@ public class Write_Main : MonoBehaviour
             {
                 Application.OpenURL("mqq://im/chat?chat_type=wpa&uin=123456789& version=1&src_type=web");
             }
+            isShowAlert = false;
         }, () => { isShowAlert = false; });
     }
 
