@@ -349,8 +349,7 @@ public class Num8Manager : BaseNumManager
     {
         triggerIndex = -1;
 
-        end.GetComponent<PolygonCollider2D>().enabled = false;
-        start.GetComponent<PolygonCollider2D>().enabled = true;
+        ResetCollider();
         curColliderName = "strokes1";
         nextColliderName = "";
         stepIndex++;
