@@ -31,7 +31,7 @@ namespace UnityEngine
         static AsyncOperation pendingOperation;
 
         internal static Vector3 pointer;
-        internal static bool pointerHeld, pointerDown, pointerUp;
+        internal static bool pointerDown, pointerUp;
 
         public static string SceneName { get; private set; }
 
@@ -76,9 +76,9 @@ namespace UnityEngine
         }
 
         public static void SetPointer(Vector2 screen) { pointer = new Vector3(screen.x, screen.y, 0); }
-        public static void PointerDown(Vector2 screen) { SetPointer(screen); pointerHeld = pointerDown = true; Step(); }
+        public static void PointerDown(Vector2 screen) { SetPointer(screen); pointerDown = true; Step(); }
         public static void PointerMove(Vector2 screen) { SetPointer(screen); Step(); }
-        public static void PointerUp() { pointerHeld = false; pointerUp = true; Step(); }
+        public static void PointerUp() { pointerUp = true; Step(); }
 
         public static void Wait(float seconds)
         {

@@ -100,18 +100,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>() where T : class
-        {
-            T own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (Transform child in transform.children)
-            {
-                T found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return null;
-        }
-
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
         public void SendMessage(string methodName, object value)
@@ -137,7 +125,6 @@ namespace UnityEngine
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } }
         public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() where T : class { return owner.GetComponentInChildren<T>(); }
         public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
     }
 
@@ -155,7 +142,6 @@ namespace UnityEngine
                     EngineHost.Invoke(this, value ? "OnEnable" : "OnDisable", null);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine
@@ -187,16 +173,9 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
         public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
-        public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            EngineHost.Invoke(this, methodName, null);
-        }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
@@ -262,7 +241,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         // By name or by path ("a/b"), among the children whether active or not.
         public Transform Find(string n)

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public bool simulated = true;
         public float gravityScale = 1;
-        public Vector2 velocity;
         public void AddForce(Vector2 force) { }
     }
 
@@ -47,7 +46,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override bool ContainsLocal(Vector2 p)
         {
             return Math.Abs(p.x - offset.x) <= size.x / 2 && Math.Abs(p.y - offset.y) <= size.y / 2;

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && EngineHost.pointerDown; }
-        public static bool GetMouseButton(int button) { return button == 0 && EngineHost.pointerHeld; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && EngineHost.pointerUp; }
     }
 
@@ -54,7 +53,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 3.84f;
         public float farClipPlane = 1000f;
 
@@ -96,15 +94,12 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
             if (clip != null) EngineHost.Print("audio " + clip.name);
         }
 
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
         {
@@ -114,9 +109,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class SpriteRenderer : Component
