@@ -126,7 +126,7 @@ namespace Tests
                 Assert.True(p.Has(step), step);
             Assert.DoesNotContain(p.Lines, l => l.Contains("Write_3"));
             p.Run("wait 1.1");
-            Assert.Contains(p.Lines, l => l == "scene Write_3" || l == "error scene Write_3 has no layout");
+            Assert.True(p.Has("scene Write_3"));
         }
 
         [Fact]

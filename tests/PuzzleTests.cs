@@ -1,5 +1,4 @@
 // Jobs 20-22: the magic-box and rocket puzzles, played from load back to the book.
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,7 +18,7 @@ namespace Tests
 
         static bool BackToBook(Play p)
         {
-            return p.Has("scene Write_Loading") && string.Equals(EngineHost.SceneName, "Write_Main", StringComparison.OrdinalIgnoreCase);
+            return p.Has("scene Write_Loading") && p.Has("scene Write_Main");
         }
 
         // Plays the four pieces in, checks one end object comes a second, taps the first, waits for all to pop.
@@ -41,7 +40,7 @@ namespace Tests
             Assert.Equal(25, Count(p, pop));
             Assert.True(BackToBook(p));
             Assert.Equal(1, PlayerPrefs.GetInt("ShowIndex"));
-            Assert.All(p.Errors, e => Assert.StartsWith("error scene write_main", e));
+            Assert.Empty(p.Errors);
         }
 
         [Fact]
