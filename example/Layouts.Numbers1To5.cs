@@ -71,12 +71,13 @@ namespace Example
             return Add<WritePath>(go);
         }
 
-        // A stroke round (cx, cy) filling clockwise from origin (0 bottom, 1 right, 2 top, 3 left),
-        // done at `complete` of a full turn.
-        static WritePath RadialStroke(GameObject parent, string name, float cx, float cy, int origin, float complete)
+        // A stroke round (cx, cy) filling clockwise (or not) from origin (0 bottom, 1 right, 2 top,
+        // 3 left), done at `complete` of a full turn.
+        static WritePath RadialStroke(GameObject parent, string name, float cx, float cy, int origin, float complete, bool clockwise = true)
         {
             WritePath path = NumberStroke(parent, name, cx, cy, 200, 200, 0);
             path.GetComponent<Image>().fillOrigin = origin;
+            path.GetComponent<Image>().fillClockwise = clockwise;
             path.fillMethod = WritePath.FillMethod.Radial;
             path.completeOffset = complete;
             return path;
@@ -171,10 +172,10 @@ namespace Example
             return path;
         }
 
-        // A RadialMovePath segment moving item on the circle of radius 1 round (cx, cy) from angle a0 to a1.
-        static RadialMovePath RadialSegment(GameObject parent, string name, string layer, GameObject item, float cx, float cy, float a0, float a1)
+        // A RadialMovePath segment moving item along the track's nodes, towards or away from (cx, cy).
+        static RadialMovePath RadialSegment(GameObject parent, string name, string layer, GameObject item, float cx, float cy, List<Vector3> track)
         {
-            RadialMovePath path = Add<RadialMovePath>(MoveSegment(parent, name, layer, Arc(cx, cy, 1, a0, a1)));
+            RadialMovePath path = Add<RadialMovePath>(MoveSegment(parent, name, layer, track));
             path.moveItem = item;
             path.targetPoint = new Vector2(cx, cy);
             path.layerName = layer;
@@ -237,8 +238,8 @@ namespace Example
             RadialStroke(parts, "part2", 0, 1.48f, 1, 0.22f);
             LinearStroke(parts, "part3", 0, 0.48f, -1.1f, -1.2f);
             LinearStroke(parts, "part4", -1.1f, -1.2f, 1, -1.2f);
-            RadialSegment(area1, "movePath1", "Path1", drill, 0, 1.48f, 180, 0);
-            RadialSegment(area1, "movePath2", "Path2", drill, 0, 1.48f, 0, -90);
+            RadialSegment(area1, "movePath1", "Path1", drill, 0, 1.48f, arc1);
+            RadialSegment(area1, "movePath2", "Path2", drill, 0, 1.48f, arc2);
             LinearSegment(area1, "movePath3", "Path3", drill, LinearMovePath.LinearMoveType.Vertical, Join(diagonal, bottom));
             Add<Num2Manager>(Obj("Num2Manager"));
         }
@@ -313,7 +314,7 @@ namespace Example
                 }
             }
             LinearSegment(area1, "movePath1", "Path1", follower, LinearMovePath.LinearMoveType.Vertical, Line(-0.4f, 2.2f, -0.4f, 0.8f));
-            RadialSegment(area1, "movePath2", "Path2", follower, 0.1f, -0.4f, 120, -150);
+            RadialSegment(area1, "movePath2", "Path2", follower, 0.1f, -0.4f, belly);
             LinearSegment(area1, "movePath3", "Path3", follower, LinearMovePath.LinearMoveType.Horizontal, Line(-0.6f, 2, 1.2f, 2));
             Add<Num5Manager>(Obj("Num5Manager"));
         }

@@ -42,7 +42,7 @@ namespace Tests
             Write_Pin.NumIndex = Write_Pin_1.NumIndex = -1;
             Play p = new Play("Write_" + n);
             p.Run("wait " + first.ToString(CultureInfo.InvariantCulture)).Run(trace).Run("up", "wait " + between.ToString(CultureInfo.InvariantCulture)).Run(trace).Run("up", "wait 10");
-            for (int i = 0; i < n; i++) p.Run("tap " + (-6 + 3 * (i % 5)) + (i < 5 ? " 1.2" : " -1.6"), "wait 3.2");
+            for (int i = 1; i <= n; i++) p.Run(string.Format(CultureInfo.InvariantCulture, "tap {0} 0.3", (i - (n + 1) / 2f) * 1.5f), "wait 3.2");
             p.Run("wait 25");
             Assert.DoesNotContain(p.Errors, e => !e.EndsWith("has no layout"));
             foreach (string line in expected) Assert.Contains(line, p.Lines);
@@ -59,7 +59,7 @@ namespace Tests
         [Fact]
         public void Write6LightsTheSixTwiceToThePuzzle()
         {
-            Play p = PlayScene(6, 9.6f, 1.5f, Drags(1.23f, 1.36f, 0.2f, 1.9f, -0.8f, 1.2f, -1.1f, -0.3f, -0.6f, -1.5f, 0.5f, -1.5f, 1, -0.6f, 0.4f, 0.1f, -0.5f, -0.2f),
+            Play p = PlayScene(6, 9.1f, 1.5f, Drags(1.23f, 1.36f, 0.2f, 1.9f, -0.8f, 1.2f, -1.1f, -0.3f, -0.6f, -1.5f, 0.5f, -1.5f, 1, -0.6f, 0.4f, 0.1f, -0.5f, -0.2f),
                 "log StopGuide", "audio Audios/num6/num6_dub2", "audio Audios/num6/num6_dub3");
             Assert.Equal(2, p.Lines.Count(l => l == "log EndTrigger"));
             for (int i = 1; i <= 26; i++) Assert.Contains(p.Lines, l => l.StartsWith("anim light" + i + " "));
@@ -68,27 +68,27 @@ namespace Tests
         [Fact]
         public void Write7GrowsLeavesThenPicksGrapesToThePuzzle()
         {
-            PlayScene(7, 9.8f, 2, Drags(-0.91f, 1.63f, 1.1f, 1.63f, -0.3f, -1.9f), "log ShowHand", "audio Audios/num7/num7_dub3");
+            PlayScene(7, 9.3f, 2, Drags(-0.91f, 1.63f, 1.1f, 1.63f, -0.3f, -1.9f), "log ShowHand", "audio Audios/num7/num7_dub3");
         }
 
         [Fact]
         public void Write8ClearsCloudsThenStarsToThePuzzle()
         {
-            PlayScene(8, 9.2f, 1, Drags(0.58f, 0.32f, 0.75f, 1.2f, 0, 1.85f, -0.75f, 1.2f, -0.1f, 0.1f, 0.8f, -0.9f, 0, -1.9f, -0.8f, -0.9f, 0.1f, 0.1f, 0.58f, 0.32f),
+            PlayScene(8, 8.7f, 1, Drags(0.58f, 0.32f, 0.75f, 1.2f, 0, 1.85f, -0.75f, 1.2f, -0.1f, 0.1f, 0.8f, -0.9f, 0, -1.9f, -0.8f, -0.9f, 0.1f, 0.1f, 0.58f, 0.32f),
                 "audio Audios/num8/num8_dub2", "anim star4 2", "audio Audios/num8/num8_dub3");
         }
 
         [Fact]
         public void Write9WatersThenPullsTurnipsToThePuzzle()
         {
-            PlayScene(9, 9.6f, 2.5f, Drags(0.7f, 0.9f, 0.5f, 1.55f, 0, 1.8f, -0.55f, 1.55f, -0.75f, 1, -0.55f, 0.45f, 0, 0.2f, 0.55f, 0.45f, 0.75f, 1, 0.7f, -0.5f, 0.5f, -1.9f),
+            PlayScene(9, 9.1f, 2.5f, Drags(0.7f, 0.9f, 0.5f, 1.55f, 0, 1.8f, -0.55f, 1.55f, -0.75f, 1, -0.55f, 0.45f, 0, 0.2f, 0.55f, 0.45f, 0.75f, 1, 0.7f, -0.5f, 0.5f, -1.9f),
                 "audio Audios/num9/num9_dub2", "anim item7 5", "audio Audios/num9/num9_dub3");
         }
 
         [Fact]
         public void Write10FillsOneAndZeroTwiceToThePuzzle()
         {
-            PlayScene(10, 10.8f, 0.5f, Ten(), "audio Audios/num10/num10_dub2", "audio Audios/num10/num10_dub3");
+            PlayScene(10, 10.3f, 0.5f, Ten(), "audio Audios/num10/num10_dub2", "audio Audios/num10/num10_dub3");
         }
 
         [Fact]
@@ -96,7 +96,7 @@ namespace Tests
         {
             Play p = new Play("Write_10");
             Image part1 = GameObject.Find("part1").GetComponent<Image>();
-            p.Run("wait 10.8", "drag -1.2 1.5 -1.2 0 6");
+            p.Run("wait 10.3", "drag -1.2 1.5 -1.2 0 6");
             Assert.InRange(part1.fillAmount, 0.4f, 0.6f);
             p.Run("up", "wait 1");
             Assert.Equal(0, part1.fillAmount);
