@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -44,13 +43,13 @@ namespace Tests
             p.Run("wait " + first.ToString(CultureInfo.InvariantCulture)).Run(trace).Run("up", "wait " + between.ToString(CultureInfo.InvariantCulture)).Run(trace).Run("up", "wait 10");
             for (int i = 1; i <= n; i++) p.Run(string.Format(CultureInfo.InvariantCulture, "tap {0} 0.3", (i - (n + 1) / 2f) * 1.5f), "wait 3.2");
             p.Run("wait 25");
-            Assert.DoesNotContain(p.Errors, e => !e.EndsWith("has no layout"));
+            Assert.Empty(p.Errors);
             foreach (string line in expected) Assert.Contains(line, p.Lines);
             Assert.True(p.IndexOf("audio Audios/common/dub_card") < p.IndexOf("audio Audios/common/dub_num" + n));
             Assert.True(p.Has("android StartLevel Write_" + n));
             int finish = p.IndexOf("android FinishLevel Write_" + n), loading = p.IndexOf("scene Write_Loading");
             Assert.True(p.IndexOf("log CompleteLevel") < finish && finish < loading);
-            Assert.Contains(p.Lines.Skip(loading), l => Regex.IsMatch(l, "^(error )?scene Write_Ping1?( has no layout)?$"));
+            Assert.Contains(p.Lines.Skip(loading), l => l == "scene Write_Ping" || l == "scene Write_Ping1");
             Assert.Equal(n - 1, Write_Pin.NumIndex);
             Assert.Equal(n - 1, Write_Pin_1.NumIndex);
             return p;
@@ -105,7 +104,7 @@ namespace Tests
             Assert.Equal(0, part1.fillAmount);
             p.Run("up", "wait 1", "tap -7.75 2.52");
             Assert.True(p.Has("android FinishLevel Write_10"));
-            Assert.Contains(p.Lines, l => l.ToLower().EndsWith("scene write_main") || l.ToLower().EndsWith("scene write_main has no layout"));
+            Assert.True(p.Has("scene Write_Main"));
         }
     }
 }
