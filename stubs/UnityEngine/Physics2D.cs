@@ -93,7 +93,6 @@ namespace UnityEngine
         public Collider2D collider;
         public Vector2 point;
         public float distance;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
@@ -125,7 +124,6 @@ namespace UnityEngine
         public static Collider2D[] OverlapPointAll(Vector2 point) { return At(point, DefaultRaycastLayers).ToArray(); }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
 
         // A ray that starts inside a shape hits it at distance 0; a zero direction is a point query.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
