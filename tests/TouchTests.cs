@@ -58,7 +58,7 @@ namespace Tests
         [Fact]
         public void DropBesideOrRefusedReturnsToOrigin()
         {
-            Board(false);
+            MoveTargetTouch touch = Board(false);
             GameObject piece = GameObject.Find("piece");
             Drag(-2, 0);
             EngineHost.Wait(1);
@@ -66,7 +66,12 @@ namespace Tests
             Drag(-2, 1.7f);
             EngineHost.Wait(1);
             Near(new Vector3(-2, 0, 0), piece.transform.position);
-            Assert.Equal(new[] { "origin piece", "origin piece" }, events);
+            // After a refused drop, a drop in the open, with the check now accepting, goes home.
+            touch.CheckCorrect = (go, target) => true;
+            Drag(-2, 0);
+            EngineHost.Wait(1);
+            Near(new Vector3(-2, 0, 0), piece.transform.position);
+            Assert.Equal(new[] { "origin piece", "origin piece", "origin piece" }, events);
         }
 
         [Fact]
