@@ -98,15 +98,15 @@ public class DataConverter
     //时间戳转C#时间
     public static string TimeStampToString(double time, string format = "yyyy-MM-dd HH:mm:ss")
     {
-        DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        return startTime.AddSeconds(time).ToString(format);
+        DateTime startTime = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        return startTime.AddSeconds(time).ToLocalTime().ToString(format);
     }
 
     //C#时间转时间戳
     public static long TimeToTimeStamp(DateTime dateTime)
     {
-        DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        return (long)(dateTime - startTime).TotalSeconds;
+        DateTime startTime = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        return (long)(dateTime.ToUniversalTime() - startTime).TotalSeconds;
     }
 
     //C#时间格式化

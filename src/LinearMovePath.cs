@@ -38,7 +38,7 @@ public class LinearMovePath : MonoBehaviour
         Vector2 currentPoint = Vector2.zero;
         if(moveType == LinearMoveType.Vertical)
         {
-            RaycastHit2D upCast = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.left, raycastDistance, pathLayer);
+            RaycastHit2D upCast = Physics2D.Raycast(touchPosition, Vector2.left, raycastDistance, pathLayer);
             if (upCast.collider != null)
             {
                 if(upCast.collider.gameObject.name == "movePathEnd")
@@ -51,7 +51,7 @@ public class LinearMovePath : MonoBehaviour
             } 
             else
             {
-                RaycastHit2D downCast = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.right, raycastDistance, pathLayer);
+                RaycastHit2D downCast = Physics2D.Raycast(touchPosition, Vector2.right, raycastDistance, pathLayer);
                 if (downCast.collider != null)
                 {
                     if (downCast.collider.gameObject.name == "movePathEnd")
@@ -65,7 +65,7 @@ public class LinearMovePath : MonoBehaviour
         }
         else if(moveType == LinearMoveType.Horizontal)
         {
-            RaycastHit2D leftCast = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.up, raycastDistance, pathLayer);
+            RaycastHit2D leftCast = Physics2D.Raycast(touchPosition, Vector2.up, raycastDistance, pathLayer);
             if (leftCast.collider != null)
             {
                 if (leftCast.collider.gameObject.name == "movePathEnd")
@@ -77,7 +77,7 @@ public class LinearMovePath : MonoBehaviour
                 currentPoint = leftCast.point;
             }
 
-            RaycastHit2D rightCast = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.down, raycastDistance, pathLayer);
+            RaycastHit2D rightCast = Physics2D.Raycast(touchPosition, Vector2.down, raycastDistance, pathLayer);
             if (rightCast.collider != null)
             {
                 if (rightCast.collider.gameObject.name == "movePathEnd")

@@ -272,7 +272,7 @@ public class MoveTargetTouch : MonoBehaviour
             return;
         }
 
-        if (originPosition == Vector3.zero || touchObject == null)
+        if (touchObject == null)
         {
             return;
         }

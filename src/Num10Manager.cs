@@ -113,7 +113,7 @@ public class Num10Manager : BaseNumManager {
 		if (isGuideing) {
 			return;
 		}
-		if (writeIndex != 1 || writeIndex != 4) {
+		if (writeIndex != 1 && writeIndex != 4) {
 			StartCoroutine(AutoFillCoroutine());
 		}
 	}

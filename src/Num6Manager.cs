@@ -76,7 +76,7 @@ public class Num6Manager : BaseNumManager
         strokes3Collider = GameObject.Find("strokes3").GetComponent<PolygonCollider2D>();
         strokes3Collider.enabled = false;
         strokes1Collider = GameObject.Find("strokes1").GetComponent<PolygonCollider2D>();
-        strokes2Collider = GameObject.Find("strokes1").GetComponent<PolygonCollider2D>();
+        strokes2Collider = GameObject.Find("strokes2").GetComponent<PolygonCollider2D>();
 
         GameObject lights = GameObject.Find("lights");
 

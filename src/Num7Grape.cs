@@ -53,7 +53,7 @@ public class Num7Grape : MonoBehaviour
         switch (param)
         {
             case "ScaleZeroForGrape":
-                gameObject.transform.position = originalPosition;
+                gameObject.transform.localPosition = originalPosition;
                 iTweenUtil.ScaleTo(gameObject, gameObject, new Vector3(1f, 1f, 1f), 0.5f, 0, "ResetScaleForGrape", iTween.EaseType.linear, iTween.LoopType.none);
                 break;
         }

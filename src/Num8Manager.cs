@@ -352,6 +352,7 @@ public class Num8Manager : BaseNumManager
         ResetCollider();
         curColliderName = "strokes1";
         nextColliderName = "";
+        movePathIndex = 0;
         stepIndex++;
         if (stepIndex == 1)
         {
@@ -491,6 +492,8 @@ public class Num8Manager : BaseNumManager
         if (triggerIndex < 0)
         {
             reseting = false;
+            movePathIndex = 0;
+            ResetCollider();
             yield break;
         }
         while (triggerIndex > -1)

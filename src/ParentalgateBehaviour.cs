@@ -122,8 +122,7 @@ public class ParentalgateBehaviour : MonoBehaviour
 		if (cancelAction != null)
 			cancelAction();
 		isShowParentalgate = false;
-		yield return new WaitForSeconds(0.1f);
-		Destroy(this.gameObject);
+		Destroy(this.gameObject, 0.1f);
 	}
 
 	public void OnClickAnswer(int index)

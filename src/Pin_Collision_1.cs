@@ -16,7 +16,7 @@ public class Pin_Collision_1 : MonoBehaviour {
 	{
 		isFinished = true;
 		
-		_obj.transform.rotation = new Quaternion (0, 0, 0, 0);
+		_obj.transform.rotation = Quaternion.identity;
 		
 		iTween.MoveTo (_obj, iTween.Hash ("position", gameObject.transform.position, "easeType", iTween.EaseType.linear, "time", 0.5f));
 		

@@ -25,7 +25,7 @@ public class Pin_Collision_2 : MonoBehaviour
 	IEnumerator FinishAction (GameObject _obj)
 	{
 		isFinished = true;
-		_obj.transform.rotation = new Quaternion (0, 0, 0, 0);
+		_obj.transform.rotation = Quaternion.identity;
 		iTween.MoveTo (_obj, iTween.Hash ("position", this.gameObject.transform.position, "easeType", iTween.EaseType.linear, "time", 0.5f));
 		// The clip plays 0.3 s in, while the 0.5 s slide is still running, and the counters rise
 		// at 0.8 s, after the slide has ended.

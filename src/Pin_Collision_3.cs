@@ -24,7 +24,7 @@ public class Pin_Collision_3 : MonoBehaviour
 	IEnumerator FinishAction (GameObject _obj)
 	{
 		isFinished = true;
-		_obj.transform.rotation = new Quaternion (0, 0, 0, 0);
+		_obj.transform.rotation = Quaternion.identity;
 		iTween.MoveTo (_obj, iTween.Hash ("position", this.gameObject.transform.position, "easeType", iTween.EaseType.linear, "time", 0.5f));
 		yield return new WaitForSeconds (0.3f);
 		AudioSource.PlayClipAtPoint (Resources.Load<AudioClip> ("Audios/pin/touch_right"), new Vector3 (0, 0, -10));

@@ -27,7 +27,7 @@ public class Pin_Collision_4 : MonoBehaviour
 		// yield at once. So the flag is already true when OnTriggerEnter2D returns, and a later
 		// match is refused.
 		isFinished = true;
-		_obj.transform.rotation = new Quaternion (0, 0, 0, 0);
+		_obj.transform.rotation = Quaternion.identity;
 		iTween.MoveTo (_obj, iTween.Hash ("position", this.gameObject.transform.position, "easeType", iTween.EaseType.linear, "time", 0.5f));
 		yield return new WaitForSeconds (0.3f);
 		AudioSource.PlayClipAtPoint (Resources.Load<AudioClip> ("Audios/pin/touch_right"), new Vector3 (0, 0, -10));

@@ -388,7 +388,7 @@ public class Write_Pin : MonoBehaviour
 						isTouched = false;
 						_objectMove = item.gameObject;
 						_objectMove.GetComponent<SpriteRenderer>().sortingOrder = 1000;
-						_objectMove.transform.rotation = new Quaternion(0, 0, 0, 0);
+						_objectMove.transform.rotation = Quaternion.identity;
 						GameObject.Find("collision_1").GetComponent<BoxCollider2D>().enabled = true;
 					}
 					else if(item.gameObject.name.Contains("pin_2"))
@@ -396,7 +396,7 @@ public class Write_Pin : MonoBehaviour
 						isMouseDown = true;
 						isTouched = false;
 						_objectMove = item.gameObject;
-						_objectMove.transform.rotation = new Quaternion(0, 0, 0, 0);
+						_objectMove.transform.rotation = Quaternion.identity;
 						_objectMove.GetComponent<SpriteRenderer>().sortingOrder = 1000;
 						GameObject.Find("collision_2").GetComponent<BoxCollider2D>().enabled = true;
 					}
@@ -405,7 +405,7 @@ public class Write_Pin : MonoBehaviour
 						isMouseDown = true;
 						isTouched = false;
 						_objectMove = item.gameObject;
-						_objectMove.transform.rotation = new Quaternion(0, 0, 0, 0);
+						_objectMove.transform.rotation = Quaternion.identity;
 						_objectMove.GetComponent<SpriteRenderer>().sortingOrder = 1000;
 						GameObject.Find("collision_3").GetComponent<BoxCollider2D>().enabled = true;
 					}
@@ -414,7 +414,7 @@ public class Write_Pin : MonoBehaviour
 						isMouseDown = true;
 						isTouched = false;
 						_objectMove = item.gameObject;
-						_objectMove.transform.rotation = new Quaternion(0, 0, 0, 0);
+						_objectMove.transform.rotation = Quaternion.identity;
 						_objectMove.GetComponent<SpriteRenderer>().sortingOrder = 1000;
 						GameObject.Find("collision_4").GetComponent<BoxCollider2D>().enabled = true;
 					}

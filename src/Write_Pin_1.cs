@@ -340,7 +340,7 @@ public class Write_Pin_1 : MonoBehaviour
                         isTouched = false;
                         _objectMove = _hit.gameObject;
                         _objectMove.GetComponent<SpriteRenderer>().sortingOrder = 1000;
-                        _objectMove.transform.rotation = new Quaternion(0, 0, 0, 0);
+                        _objectMove.transform.rotation = Quaternion.identity;
                         GameObject.Find("collision_1").GetComponent<BoxCollider2D>().enabled = true;
                     }
                     else if (_hit.gameObject.name.Contains("pin_2"))
@@ -348,7 +348,7 @@ public class Write_Pin_1 : MonoBehaviour
                         isMouseDown = true;
                         isTouched = false;
                         _objectMove = _hit.gameObject;
-                        _objectMove.transform.rotation = new Quaternion(0, 0, 0, 0);
+                        _objectMove.transform.rotation = Quaternion.identity;
                         _objectMove.GetComponent<SpriteRenderer>().sortingOrder = 1000;
                         GameObject.Find("collision_2").GetComponent<BoxCollider2D>().enabled = true;
                     }
@@ -357,7 +357,7 @@ public class Write_Pin_1 : MonoBehaviour
                         isMouseDown = true;
                         isTouched = false;
                         _objectMove = _hit.gameObject;
-                        _objectMove.transform.rotation = new Quaternion(0, 0, 0, 0);
+                        _objectMove.transform.rotation = Quaternion.identity;
                         _objectMove.GetComponent<SpriteRenderer>().sortingOrder = 1000;
                         GameObject.Find("collision_3").GetComponent<BoxCollider2D>().enabled = true;
                     }
@@ -366,7 +366,7 @@ public class Write_Pin_1 : MonoBehaviour
                         isMouseDown = true;
                         isTouched = false;
                         _objectMove = _hit.gameObject;
-                        _objectMove.transform.rotation = new Quaternion(0, 0, 0, 0);
+                        _objectMove.transform.rotation = Quaternion.identity;
                         _objectMove.GetComponent<SpriteRenderer>().sortingOrder = 1000;
                         GameObject.Find("collision_4").GetComponent<BoxCollider2D>().enabled = true;
                     }

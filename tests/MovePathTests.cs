@@ -34,15 +34,12 @@ namespace Tests
             mover.OnMoveComplete = go => completed.Add(go.name);
             EngineHost.Step();
 
-            EngineHost.PointerDown(Screen(0.5f, 1));
-            mover.Move(Vector3.zero);
+            mover.Move(new Vector3(0.5f, 1, 0));
             Near(new Vector3(0.1f, 1, 1), item.transform.position);
-            EngineHost.PointerMove(Screen(-0.6f, -1));
-            mover.Move(Vector3.zero);
+            mover.Move(new Vector3(-0.6f, -1, 0));
             Near(new Vector3(-0.1f, -1, 1), item.transform.position);
             Assert.Empty(completed);
-            EngineHost.PointerMove(Screen(0.5f, 2.5f));
-            mover.Move(Vector3.zero);
+            mover.Move(new Vector3(0.5f, 2.5f, 0));
             Assert.Equal(new[] { "mover" }, completed);
             Near(new Vector3(-0.1f, -1, 1), item.transform.position);
         }

@@ -71,7 +71,13 @@ namespace Tests
             Drag(-2, 0);
             EngineHost.Wait(1);
             Near(new Vector3(-2, 0, 0), piece.transform.position);
-            Assert.Equal(new[] { "origin piece", "origin piece", "origin piece" }, events);
+            // A piece whose home is the world origin goes home too, and the pointer lets it go.
+            piece.transform.position = Vector3.zero;
+            Drag(0, -1);
+            EngineHost.PointerMove(Screen(-3, 0));
+            EngineHost.Wait(1);
+            Near(Vector3.zero, piece.transform.position);
+            Assert.Equal(new[] { "origin piece", "origin piece", "origin piece", "origin piece" }, events);
         }
 
         [Fact]

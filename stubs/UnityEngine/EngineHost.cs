@@ -25,6 +25,7 @@ namespace UnityEngine
         static readonly HashSet<Component> awake = new HashSet<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> toDestroy = new List<Object>();
+        static readonly List<KeyValuePair<Object, float>> destroyLater = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
         static HashSet<Tuple<Collider2D, Collider2D>> touching = new HashSet<Tuple<Collider2D, Collider2D>>();
         static string pendingScene;
@@ -52,6 +53,7 @@ namespace UnityEngine
             objects.Clear();
             coroutines.Clear();
             toDestroy.Clear();
+            destroyLater.Clear();
             touching.Clear();
             KeyValuePair<string, Action> scene;
             if (!scenes.TryGetValue(name, out scene))
@@ -101,6 +103,8 @@ namespace UnityEngine
             foreach (MonoBehaviour m in Scripts()) if (Live(m)) Invoke(m, "Update", null);
             RunCoroutines();
             foreach (MonoBehaviour m in Scripts()) if (Live(m)) Invoke(m, "OnGUI", null);
+            foreach (KeyValuePair<Object, float> d in destroyLater.ToArray())
+                if (d.Value <= Time.time && destroyLater.Remove(d)) MarkForDestroy(d.Key);
             while (toDestroy.Count > 0)
             {
                 Object o = toDestroy[0];
@@ -162,6 +166,7 @@ namespace UnityEngine
         }
 
         internal static void MarkForDestroy(Object o) { if (!toDestroy.Contains(o)) toDestroy.Add(o); }
+        internal static void MarkForDestroy(Object o, float time) { destroyLater.Add(new KeyValuePair<Object, float>(o, time)); }
 
         static void DestroyNow(Object o)
         {

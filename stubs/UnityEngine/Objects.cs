@@ -28,6 +28,7 @@ namespace UnityEngine
 
         // As in Unity, the object goes at the end of the frame.
         public static void Destroy(Object obj) { if (!IsNull(obj)) EngineHost.MarkForDestroy(obj); }
+        public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineHost.MarkForDestroy(obj, Time.time + t); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent, null, null); }
