@@ -119,8 +119,8 @@ public class BaseNumManager : MonoBehaviour {
     {
         while (imgTeaching.color.a > 0.2f)
         {
-            float b = imgTeaching.color.a - 0.1f;
-            Color color = new Color(255.0f, 255.0f, 255.0f, b);
+            float alpha = imgTeaching.color.a - 0.1f;
+            Color color = new Color(255.0f, 255.0f, 255.0f, alpha);
             imgTeaching.color = color;
             for (int i = 0; i < teachingList.Count; i++)
             {

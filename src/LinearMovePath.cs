@@ -38,54 +38,54 @@ public class LinearMovePath : MonoBehaviour
         Vector2 currentPoint = Vector2.zero;
         if(moveType == LinearMoveType.Vertical)
         {
-            RaycastHit2D upCast = Physics2D.Raycast(touchPosition, Vector2.left, raycastDistance, pathLayer);
-            if (upCast.collider != null)
-            {
-                if(upCast.collider.gameObject.name == "movePathEnd")
-                {
-                    OnMoveComplete?.Invoke(this.gameObject);
-                    return;
-                }
-
-                currentPoint = upCast.point;
-            } 
-            else
-            {
-                RaycastHit2D downCast = Physics2D.Raycast(touchPosition, Vector2.right, raycastDistance, pathLayer);
-                if (downCast.collider != null)
-                {
-                    if (downCast.collider.gameObject.name == "movePathEnd")
-                    {
-                        OnMoveComplete?.Invoke(this.gameObject);
-                        return;
-                    }
-                    currentPoint = downCast.point;
-                }
-            }
-        }
-        else if(moveType == LinearMoveType.Horizontal)
-        {
-            RaycastHit2D leftCast = Physics2D.Raycast(touchPosition, Vector2.up, raycastDistance, pathLayer);
+            RaycastHit2D leftCast = Physics2D.Raycast(touchPosition, Vector2.left, raycastDistance, pathLayer);
             if (leftCast.collider != null)
             {
-                if (leftCast.collider.gameObject.name == "movePathEnd")
+                if(leftCast.collider.gameObject.name == "movePathEnd")
                 {
                     OnMoveComplete?.Invoke(this.gameObject);
                     return;
                 }
 
                 currentPoint = leftCast.point;
-            }
-
-            RaycastHit2D rightCast = Physics2D.Raycast(touchPosition, Vector2.down, raycastDistance, pathLayer);
-            if (rightCast.collider != null)
+            } 
+            else
             {
-                if (rightCast.collider.gameObject.name == "movePathEnd")
+                RaycastHit2D rightCast = Physics2D.Raycast(touchPosition, Vector2.right, raycastDistance, pathLayer);
+                if (rightCast.collider != null)
+                {
+                    if (rightCast.collider.gameObject.name == "movePathEnd")
+                    {
+                        OnMoveComplete?.Invoke(this.gameObject);
+                        return;
+                    }
+                    currentPoint = rightCast.point;
+                }
+            }
+        }
+        else if(moveType == LinearMoveType.Horizontal)
+        {
+            RaycastHit2D upCast = Physics2D.Raycast(touchPosition, Vector2.up, raycastDistance, pathLayer);
+            if (upCast.collider != null)
+            {
+                if (upCast.collider.gameObject.name == "movePathEnd")
                 {
                     OnMoveComplete?.Invoke(this.gameObject);
                     return;
                 }
-                currentPoint = rightCast.point;
+
+                currentPoint = upCast.point;
+            }
+
+            RaycastHit2D downCast = Physics2D.Raycast(touchPosition, Vector2.down, raycastDistance, pathLayer);
+            if (downCast.collider != null)
+            {
+                if (downCast.collider.gameObject.name == "movePathEnd")
+                {
+                    OnMoveComplete?.Invoke(this.gameObject);
+                    return;
+                }
+                currentPoint = downCast.point;
             }
         }
 

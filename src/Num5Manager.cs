@@ -187,9 +187,9 @@ public class Num5Manager : BaseNumManager
         // 1.5 s wait.
         while (nodeIndex < 7)
         {
-            Vector3 vec3 = pathNodes[nodeIndex];
-            MoveItem(vec3);
-            CheckItem(vec3);
+            Vector3 node = pathNodes[nodeIndex];
+            MoveItem(node);
+            CheckItem(node);
             nodeIndex++;
             yield return new WaitForSeconds(0.1f);
         }
@@ -266,20 +266,20 @@ public class Num5Manager : BaseNumManager
                 StopGuide();
 
             
-            Vector3 vec3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector3 touchPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
             //移动
             if (movePathIndex == 0)
             {
-                movePath1.Move(vec3);
+                movePath1.Move(touchPoint);
             }
             else if (movePathIndex == 1)
             {
-                movePath2.Move(vec3);
+                movePath2.Move(touchPoint);
             }
             else if (movePathIndex == 2)
             {
-                movePath3.Move(vec3);
+                movePath3.Move(touchPoint);
             }
             Vector3 vec31 = virtualMoveItem.transform.position;
 
@@ -453,10 +453,10 @@ public class Num5Manager : BaseNumManager
         // becomes 4. If only node 5 is inside, nothing moves.
         for (int i = 0; i < touchNodes.Count; i++)
         {
-            Vector3 vec3 = pathNodes[nodeIndex];
-            if (touchNodes[i] == vec3)
+            Vector3 node = pathNodes[nodeIndex];
+            if (touchNodes[i] == node)
             {
-                MoveItem(vec3);
+                MoveItem(node);
                 nodeIndex++;
                 break;
             }

@@ -419,8 +419,8 @@ public class Num6Manager : BaseNumManager
         }
         else if (param == "HideLine1")
         {
-            var line1 = GameObject.Find("line2");
-            iTweenUtil.ScaleTo(line1, gameObject, new Vector3(1f, 1f, 1f), 0.2f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
+            var line2 = GameObject.Find("line2");
+            iTweenUtil.ScaleTo(line2, gameObject, new Vector3(1f, 1f, 1f), 0.2f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
         }
         else if (param == "MoveItemGoOriginal")
         {

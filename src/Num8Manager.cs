@@ -424,10 +424,10 @@ public class Num8Manager : BaseNumManager
             for (int i = 0; i < stars.transform.childCount; i++)
             {
                 var star = stars.transform.GetChild(i);
-                var star1 = star.gameObject.GetComponent<Num8Star>();
-                if (star1 != null)
+                var starScript = star.gameObject.GetComponent<Num8Star>();
+                if (starScript != null)
                 {
-                    star1.CheckItem(touchPosition);
+                    starScript.CheckItem(touchPosition);
                 }
             }
         }
@@ -506,10 +506,10 @@ public class Num8Manager : BaseNumManager
             }
             else if (stepIndex == 2)
             {
-                var item2 = item.GetComponent<Num8Star>();
-                if (item2 != null)
+                var star = item.GetComponent<Num8Star>();
+                if (star != null)
                 {
-                    item2.ResetItem();
+                    star.ResetItem();
                     yield return new WaitForSeconds(0.01f);
                 }
             }

@@ -33,13 +33,13 @@ public class ParentalgateBehaviour : MonoBehaviour
 
 	void OnEnable()
 	{
-		int time1 = UnityEngine.Random.Range(1, 9);
+		int factor = UnityEngine.Random.Range(1, 9);
 		answer = UnityEngine.Random.Range(1, 9);
 
-		int pro = time1 * answer;
+		int product = factor * answer;
 
-		textQuestion1.text = pro.ToString();
-		textQuestion2.text = time1.ToString();
+		textQuestion1.text = product.ToString();
+		textQuestion2.text = factor.ToString();
 
 		textAnswer.text = string.Empty;
 

@@ -331,9 +331,9 @@ public class Write_Learn : MonoBehaviour
         yield return new WaitForSeconds(1f);
         targetBg.SetActive(false);
         this.targetAni.animation.Play("4", -1);
-        float _index = showStepAudio_1();
-        iTween.ShakeRotation(this.targetAni.gameObject, iTween.Hash("x", 0, "y", 0, "z", 1.5f, "easeType", iTween.EaseType.linear, "time", _index));
-        yield return new WaitForSeconds(_index);
+        float audioLength = showStepAudio_1();
+        iTween.ShakeRotation(this.targetAni.gameObject, iTween.Hash("x", 0, "y", 0, "z", 1.5f, "easeType", iTween.EaseType.linear, "time", audioLength));
+        yield return new WaitForSeconds(audioLength);
         StartCoroutine(NumOperate());
         yield return null;
     }
@@ -352,8 +352,8 @@ public class Write_Learn : MonoBehaviour
         showTargetDY();
         iTween.MoveBy(this.targetDYObject, iTween.Hash("x", -1.5f, "easeType", iTween.EaseType.linear, "time", 1f));
         yield return new WaitForSeconds(0.5f);
-        float _index = showStepAudio_2();
-        yield return new WaitForSeconds(_index + 1f);
+        float audioLength = showStepAudio_2();
+        yield return new WaitForSeconds(audioLength + 1f);
         StartCoroutine(NumLeave());
         yield return null;
     }
@@ -503,10 +503,10 @@ public class Write_Learn : MonoBehaviour
             return;
         // The pointer's screen position is converted with the main camera; OverlapPointAll uses
         // only its x and y.
-        Collider2D[] _gameobject = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-        if (_gameobject.Length == 0)
+        Collider2D[] colliders = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+        if (colliders.Length == 0)
             return;
-        foreach (Collider2D col2D in _gameobject)
+        foreach (Collider2D col2D in colliders)
         {
             Debug.Log(col2D.gameObject.name);
             // Every branch does the same thing, so any collider whose name contains an ani_num

@@ -264,11 +264,11 @@ public class Write_Main : MonoBehaviour
 
             if (objs.Length > 0)
             {
-                foreach (Collider2D ss in objs)
+                foreach (Collider2D col2D in objs)
                 {
-                    Debug.Log(ss.gameObject.name);
+                    Debug.Log(col2D.gameObject.name);
 
-                    if (ss.gameObject.name.Contains("book_left") && !working)
+                    if (col2D.gameObject.name.Contains("book_left") && !working)
                     {
                         _isTouched = false;
                         turn_effect.gameObject.transform.position = bookLeft.transform.position;
@@ -280,7 +280,7 @@ public class Write_Main : MonoBehaviour
                         working = true;
                         StartCoroutine(showNextPage());
                     }
-                    else if (ss.gameObject.name.Contains("book_right") && !working)
+                    else if (col2D.gameObject.name.Contains("book_right") && !working)
                     {
                         _isTouched = false;
                         turn_effect.gameObject.transform.position = bookRight.transform.position;
@@ -292,61 +292,61 @@ public class Write_Main : MonoBehaviour
                         working = true;
                         StartCoroutine(showNextPage());
                     }
-                    else if (ss.gameObject.name.Equals("tag_1"))
+                    else if (col2D.gameObject.name.Equals("tag_1"))
                     {
                         _isTouched = false;
                         Write_Learn.showNumIndex = 0;
                         StartCoroutine(Login(1, touch_pos));
                     }
-                    else if (ss.gameObject.name.Contains("tag_2"))
+                    else if (col2D.gameObject.name.Contains("tag_2"))
                     {
                         _isTouched = false;
                         Write_Learn.showNumIndex = 1;
                         StartCoroutine(Login(2, touch_pos));
                     }
-                    else if (ss.gameObject.name.Contains("tag_3"))
+                    else if (col2D.gameObject.name.Contains("tag_3"))
                     {
                         _isTouched = false;
                         Write_Learn.showNumIndex = 2;
                         StartCoroutine(Login(3, touch_pos));
                     }
-                    else if (ss.gameObject.name.Contains("tag_4"))
+                    else if (col2D.gameObject.name.Contains("tag_4"))
                     {
                         _isTouched = false;
                         Write_Learn.showNumIndex = 3;
                         StartCoroutine(Login(4, touch_pos));
                     }
-                    else if (ss.gameObject.name.Contains("tag_5"))
+                    else if (col2D.gameObject.name.Contains("tag_5"))
                     {
                         _isTouched = false;
                         Write_Learn.showNumIndex = 4;
                         StartCoroutine(Login(5, touch_pos));
                     }
-                    else if (ss.gameObject.name.Contains("tag_6"))
+                    else if (col2D.gameObject.name.Contains("tag_6"))
                     {
                         _isTouched = false;
                         Write_Learn.showNumIndex = 5;
                         StartCoroutine(Login(6, touch_pos));
                     }
-                    else if (ss.gameObject.name.Contains("tag_7"))
+                    else if (col2D.gameObject.name.Contains("tag_7"))
                     {
                         _isTouched = false;
                         Write_Learn.showNumIndex = 6;
                         StartCoroutine(Login(7, touch_pos));
                     }
-                    else if (ss.gameObject.name.Contains("tag_8"))
+                    else if (col2D.gameObject.name.Contains("tag_8"))
                     {
                         _isTouched = false;
                         Write_Learn.showNumIndex = 7;
                         StartCoroutine(Login(8, touch_pos));
                     }
-                    else if (ss.gameObject.name.Contains("tag_9"))
+                    else if (col2D.gameObject.name.Contains("tag_9"))
                     {
                         _isTouched = false;
                         Write_Learn.showNumIndex = 8;
                         StartCoroutine(Login(9, touch_pos));
                     }
-                    else if (ss.gameObject.name.Equals("tag_10"))
+                    else if (col2D.gameObject.name.Equals("tag_10"))
                     {
                         _isTouched = false;
                         Write_Learn.showNumIndex = 9;

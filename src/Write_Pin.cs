@@ -377,10 +377,10 @@ public class Write_Pin : MonoBehaviour
 		}
 		if(isTouched == true)
         {
-			Collider2D[] collider = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-			if (collider.Length != 0)
+			Collider2D[] colliders = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+			if (colliders.Length != 0)
 			{
-				foreach (Collider2D item in collider)
+				foreach (Collider2D item in colliders)
 				{
 					if (item.gameObject.name.Contains("pin_1"))
 					{

@@ -261,15 +261,15 @@ public class Write_Pin_1 : MonoBehaviour
         {
             if (randNum == 0)
             {
-                GameObject clone = Resources.Load<GameObject>("Prefabs/EndRocket");
-                GameObject t = Instantiate(clone, new Vector3(Random.Range(-2, 2), -3, 0), Quaternion.identity);
-                t.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, 50));
+                GameObject prefab = Resources.Load<GameObject>("Prefabs/EndRocket");
+                GameObject instance = Instantiate(prefab, new Vector3(Random.Range(-2, 2), -3, 0), Quaternion.identity);
+                instance.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, 50));
             }
             else
             {
-                GameObject clone = Resources.Load<GameObject>("Prefabs/EndPao");
-                GameObject t = Instantiate(clone, new Vector3(Random.Range(-2, 2), -3, 0), Quaternion.identity);
-                t.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, 50));
+                GameObject prefab = Resources.Load<GameObject>("Prefabs/EndPao");
+                GameObject instance = Instantiate(prefab, new Vector3(Random.Range(-2, 2), -3, 0), Quaternion.identity);
+                instance.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, 50));
             }
             yield return new WaitForSeconds(1.0f);
 
@@ -291,16 +291,16 @@ public class Write_Pin_1 : MonoBehaviour
 
     IEnumerator ReturnMain()
     {
-        int _itemID = PlayerPrefs.GetInt("ShowIndex", 0);
-        if (_itemID == 9)
+        int index = PlayerPrefs.GetInt("ShowIndex", 0);
+        if (index == 9)
         {
-            _itemID = 0;
+            index = 0;
         }
         else
         {
-            _itemID += 1;
+            index += 1;
         }
-        PlayerPrefs.SetInt("ShowIndex", _itemID);
+        PlayerPrefs.SetInt("ShowIndex", index);
         Write_Loading.curGameName = "write_main";
         SceneManager.LoadScene("Write_Loading");
         yield return null;
@@ -329,10 +329,10 @@ public class Write_Pin_1 : MonoBehaviour
 
         if(isTouched)
         {
-            Collider2D[] _hit2D = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-            if (_hit2D.Length > 0)
+            Collider2D[] colliders = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            if (colliders.Length > 0)
             {
-                foreach (Collider2D _hit in _hit2D)
+                foreach (Collider2D _hit in colliders)
                 {
                     if (_hit.gameObject.name.Contains("pin_1"))
                     {
