@@ -281,9 +281,7 @@ public class Num5Manager : BaseNumManager
             {
                 movePath3.Move(touchPoint);
             }
-            Vector3 vec31 = virtualMoveItem.transform.position;
-
-            GetTouchContainsPoint(vec31);
+            GetTouchContainsPoint(virtualMoveItem.transform.position);
 
 
         }
@@ -484,9 +482,7 @@ public class Num5Manager : BaseNumManager
             //旋转
             if(nodeIndex + 1 < pathNodes.Count)
             {
-                Vector3 vec0 = Vector3.down;
-                Vector3 vec1 = pathNodes[nodeIndex + 1] - position;
-                moveItem.transform.rotation = Quaternion.FromToRotation(vec0, vec1);
+                moveItem.transform.rotation = Quaternion.FromToRotation(Vector3.down, pathNodes[nodeIndex + 1] - position);
             }
 
 

@@ -33,7 +33,7 @@ public class RocketTouched : MonoBehaviour {
 			break;
 		}
 		
-		effect = Instantiate (effect, transform.position, Quaternion.identity) as ParticleSystem; 
+		effect = Instantiate (effect, transform.position, Quaternion.identity);
 		
 		effect.gameObject.transform.parent = transform;
 		

@@ -78,9 +78,7 @@ public class Write_Learn : MonoBehaviour
     /// </summary>
     private void OnGUI()
     {
-        bool _buttonPic;
-        _buttonPic = GUI.Button(new Rect(25f, 100f, _pic.width, _pic.height), _pic, _style);
-        if (_buttonPic)
+        if (GUI.Button(new Rect(25f, 100f, _pic.width, _pic.height), _pic, _style))
         {
             Write_Loading.curGameName = "write_main";
             SceneManager.LoadScene(Write_Loading.curGameName);
@@ -158,7 +156,7 @@ public class Write_Learn : MonoBehaviour
         targetAni.transform.position = NumPath[0];
         // Ties animation-complete events to NumAnimationEventHandler, which switches to animation
         // "4" after the tap reaction "6" ends.
-        targetAni.AddEventListener("complete", new ListenerDelegate<EventObject>(NumAnimationEventHandler));
+        targetAni.AddEventListener(EventObject.COMPLETE, NumAnimationEventHandler);
         // The collider stays off until the intro narration ends, so Update cannot pick the number
         // earlier.
         targetAni.GetComponent<BoxCollider2D>().enabled = false;
@@ -226,7 +224,7 @@ public class Write_Learn : MonoBehaviour
     /// </summary>
     private void NumAnimationEventHandler(string type, EventObject eventObject)
     {
-        if (!(type == "complete") || !(eventObject.animationState.name == "6"))
+        if (type != EventObject.COMPLETE || eventObject.animationState.name != "6")
             return;
         targetAni.animation.Play("4", -1);
     }

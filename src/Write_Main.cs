@@ -273,7 +273,7 @@ public class Write_Main : MonoBehaviour
                         _isTouched = false;
                         turn_effect.gameObject.transform.position = bookLeft.transform.position;
                         turn_effect.Play();
-                        iTween.ShakeScale(bookLeft, iTween.Hash("amount", new Vector3(0.9f, 0.9f, 0.9f), "easeTyps",
+                        iTween.ShakeScale(bookLeft, iTween.Hash("amount", new Vector3(0.9f, 0.9f, 0.9f), "easeType",
                             iTween.EaseType.linear, "loopType", iTween.LoopType.none, "time", 0.2f));
                         diretcion = 0;
                         subList[showIndex].SetActive(false);
@@ -285,7 +285,7 @@ public class Write_Main : MonoBehaviour
                         _isTouched = false;
                         turn_effect.gameObject.transform.position = bookRight.transform.position;
                         turn_effect.Play();
-                        iTween.ShakeScale(bookRight, iTween.Hash("amount", new Vector3(0.9f, 0.9f, 0.9f), "easeTyps",
+                        iTween.ShakeScale(bookRight, iTween.Hash("amount", new Vector3(0.9f, 0.9f, 0.9f), "easeType",
                             iTween.EaseType.linear, "loopType", iTween.LoopType.none, "time", 0.2f));
                         diretcion = 1;
                         subList[showIndex].SetActive(false);
